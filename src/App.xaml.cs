@@ -1,0 +1,143 @@
+using MessageCenterUI.Common;
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Windows;
+
+
+namespace MessageCenterUI
+{
+    /// <summary>
+    /// App.xaml 的交互逻辑
+    /// </summary>
+    public partial class App : Application
+    {
+        public static bool wnd_show_tag = false;
+        public static bool wnd_rtl_tag = false;
+        public static bool is_support_power = true;
+        public static bool is_support_phone = true;
+        public static bool is_support_record = true;
+        /// <summary>
+        /// Options are positional, so each index is fixed. Omitting a trailing option keeps the
+        /// default above, but a later option cannot be given without the earlier ones.
+        /// </summary>
+        const int MAIN_UI_OPEN_TYPE_INDEX = 0;
+        const int MAIN_UI_MULTILANGUAGE_INDEX = 1;
+        const int MAIN_UI_POWER_SUPPORT_INDEX = 2;
+        const int MAIN_UI_PHONE_SUPPORT_INDEX = 3;
+        const int MAIN_UI_RECORD_SUPPORT_INDEX = 4;
+        const int MAIN_UI_LANGUAGE_RTL_INDEX = 5;
+        void SetLanguage(string language)
+        {
+            // An unsupported language name changes nothing, and the current resources stay in
+            // place.
+            if (UICommonTools.IsSupportLanguage(language))
+            {
+                ResourceDictionary dict = Application.LoadComponent(new Uri("Language/" + language + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                // Clearing first leaves exactly one language dictionary merged, so keys never
+                // resolve against a language loaded earlier.
+                this.Resources.MergedDictionaries.Clear();
+                this.Resources.MergedDictionaries.Add(dict);
+            }
+        }
+        private static Process GetRunningInstance()
+        {
+            Process current = Process.GetCurrentProcess();
+            // Candidates are matched by process name, and the current process itself is skipped
+            // below.
+            Process[] processes = Process.GetProcessesByName(current.ProcessName);
+            foreach (Process process in processes)
+            {
+                if (process.Id != current.Id)
+                {
+                    if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == current.MainModule.FileName)
+                    {
+                        return process;
+                    }
+                }
+            }
+            return null;
+        }
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            LogTools.StopLogger();
+            LogTools.LOGGER_DEBUG("MessageCenterUI start");
+            Process oldProcess = GetRunningInstance();
+            if (oldProcess != null)
+            {
+                LogTools.LOGGER_DEBUG("kill before process");
+                // A failed kill is only logged and startup continues, so two copies may then run
+                // side by side.
+                try
+                {
+                    oldProcess.Kill();
+                }
+                catch
+                {
+                    LogTools.LOGGER_WARN("kill process FAIL");
+                }
+            }
+
+            if (e.Args.Length > 0)
+            {
+                LogTools.LOGGER_DEBUG("e.Args[0] is " + e.Args[0].ToString());
+                // Only "/r" or "/n" (any case) set the flag. Any other first argument leaves it
+                // false, so the window closes on its timer.
+                if (e.Args[0].ToLower() == "/r")
+                {
+                    wnd_show_tag = true;
+                }
+                else if (e.Args[0].ToLower() == "/n")
+                {
+                    wnd_show_tag = false;
+                }
+            }
+            if (e.Args.Length > 1)
+            {
+                LogTools.LOGGER_DEBUG("e.Args[1] is " + e.Args[1].ToString());
+                SetLanguage(e.Args[1]);
+            }
+            if (e.Args.Length > 2)
+            {
+                LogTools.LOGGER_DEBUG("e.Args[2] is " + e.Args[2].ToString());
+                // Only the exact string "1" enables a tool. "0", "true" or any other value turns
+                // it off.
+                is_support_power = e.Args[2] == "1" ? true : false;
+            }
+            if (e.Args.Length > 3)
+            {
+                LogTools.LOGGER_DEBUG("e.Args[3] is " + e.Args[3].ToString());
+                is_support_phone = e.Args[3] == "1" ? true : false;
+            }
+            if (e.Args.Length > 4)
+            {
+                LogTools.LOGGER_DEBUG("e.Args[4] is " + e.Args[4].ToString());
+                is_support_record = e.Args[4] == "1" ? true : false;
+            }
+            if (e.Args.Length > 5)
+            {
+                LogTools.LOGGER_DEBUG("e.Args[5] is " + e.Args[5].ToString());
+                wnd_rtl_tag = e.Args[5] == "1" ? true : false;
+            }
+
+            MainWindow main_wnd = new MainWindow();
+            main_wnd.Show();
+
+            main_wnd.InitToolsLayout(is_support_phone, is_support_record);
+            // Without "/r" the window is still shown, but the close timer is started instead of
+            // StartUp.
+            if (wnd_show_tag)
+            {
+                main_wnd.StartUp();
+            }
+            else
+            {
+                main_wnd.SetCloseTimer(true);
+            }
+            if (wnd_rtl_tag)
+            {
+                main_wnd.SetRTL();
+            }
+        }
+    }
+}
