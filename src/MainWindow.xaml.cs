@@ -93,7 +93,7 @@ namespace MessageCenterUI
         private bool _phoneConnected = false;
         private ConstDefine.NOTIFY_ABILITY _notifyAbility = ConstDefine.NOTIFY_ABILITY.UnSupport;
         private ConstDefine.MULTI_DEVICE_SYNC _multiDeviceSync = ConstDefine.MULTI_DEVICE_SYNC.Close;
-        private ConstDefine.PHONE_LOCKED_STATUS _phoneLocked = ConstDefine.PHONE_LOCKED_STATUS.Unlock;
+        private ConstDefine.PHONE_LOCKED_STATUS _phoneLocked = ConstDefine.PHONE_LOCKED_STATUS.UnLock;
 
         /// <summary>
         /// UI隐藏计时
@@ -1104,7 +1104,7 @@ namespace MessageCenterUI
                     #region appname专属使用
                     // Only phone messages in Exclusive show mode go into the per-app groups that
                     // feed the phone list.
-                    if (message.Type == ConstDefine.TIPS_TYPE.TIPS_TYPE_PHONE && message.ShowMode == ConstDefine.PHONE_SHOW_MODE.Exclusive)
+                    if (message.Type == ConstDefine.TIPS_TYPE.TIPS_TYPE_PHONE && message.ShowMode == ConstDefine.SHOW_MODE.SHOW_MODE_CREATE)
                     {
                         PhoneMessage phoneMessage = message as PhoneMessage;//目标消息
                         if (phoneMessage != null)//手机消息
@@ -1141,7 +1141,7 @@ namespace MessageCenterUI
                     if (
                         this.optMessage.OptSelected && this.optPhone.OptSelected &&
                         MultiDeviceSync == ConstDefine.MULTI_DEVICE_SYNC.Open &&
-                        PhoneLocked == ConstDefine.PHONE_LOCKED_STATUS.Unlock &&
+                        PhoneLocked == ConstDefine.PHONE_LOCKED_STATUS.UnLock &&
                         this.PhoneAppMessages.Count() > 0
                        )
                     {
@@ -1308,7 +1308,7 @@ namespace MessageCenterUI
                 if (this.optPhone.OptSelected)
                 {
                     this.gridComputer.Visibility = Visibility.Hidden;
-                    if (MultiDeviceSync == ConstDefine.MULTI_DEVICE_SYNC.Open && PhoneLocked == ConstDefine.PHONE_LOCKED_STATUS.Unlock && this.PhoneAppMessages.Count() > 0)
+                    if (MultiDeviceSync == ConstDefine.MULTI_DEVICE_SYNC.Open && PhoneLocked == ConstDefine.PHONE_LOCKED_STATUS.UnLock && this.PhoneAppMessages.Count() > 0)
                     {
                         this.gridPhone.Visibility = Visibility.Visible;
                         this.gridPhoneNotifyStatus.Visibility = Visibility.Hidden;
@@ -1668,7 +1668,7 @@ namespace MessageCenterUI
             this.gridComputer.Visibility = Visibility.Hidden;
             (sender as MessageCenterUI.View.SimpleControls.NoticeOption).OptSelected = true;
 
-            if (MultiDeviceSync == ConstDefine.MULTI_DEVICE_SYNC.Open && PhoneLocked == ConstDefine.PHONE_LOCKED_STATUS.Unlock && this.PhoneAppMessages.Count() > 0)
+            if (MultiDeviceSync == ConstDefine.MULTI_DEVICE_SYNC.Open && PhoneLocked == ConstDefine.PHONE_LOCKED_STATUS.UnLock && this.PhoneAppMessages.Count() > 0)
             {
                 this.gridPhone.Visibility = Visibility.Visible;
                 this.gridPhoneNotifyStatus.Visibility = Visibility.Hidden;
@@ -1731,7 +1731,7 @@ namespace MessageCenterUI
                     this.phoneNotifyStatus.PhoneNotifyStatusShow = phoneNotifyStatusInMultiDeviceSyncClosed;
                     break;
                 default:
-                    if (PhoneLocked == ConstDefine.PHONE_LOCKED_STATUS.Unlock)
+                    if (PhoneLocked == ConstDefine.PHONE_LOCKED_STATUS.UnLock)
                     {
                         if (this.PhoneAppMessages.Count() == 0)
                         {

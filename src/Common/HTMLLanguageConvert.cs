@@ -4,6 +4,16 @@ using System.Linq;
 
 namespace MessageCenterUI.Common
 {
+    internal enum FONT_STYLE
+    {
+        FONT_STYLE_SIZE,
+        FONT_STYLE_COLOR,
+        FONT_STYLE_BOLD,
+        FONT_STYLE_ITALIC,
+        FONT_STYLE_UNDERLINE,
+        FONT_STYLE_HYPELINK,
+    };
+
     /// <summary>
     /// A tag removed from the source, with its position in the text left after earlier tags were
     /// stripped.

@@ -11,7 +11,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Microsoft.Win32;
-using static MessageCenterUI.Common.ConstDefine;
+using static MessageCenterUI.ConstDefine;
 
 namespace MessageCenterUI.Common
 {

@@ -2,7 +2,7 @@ using MessageCenterUI.Common;
 using System;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
-using static MessageCenterUI.Common.ConstDefine;
+using static MessageCenterUI.ConstDefine;
 
 namespace MessageCenterUI.Common.UIConverter
 {

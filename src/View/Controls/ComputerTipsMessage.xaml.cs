@@ -1,11 +1,9 @@
 using MessageCenterUI.Common;
 using MessageCenterUI.Model;
-using MessageCenterUI.View.Windows;
 using MessageCenterUI.ViewModel;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using UTILITYAPI.Constant;
 
 namespace MessageCenterUI.View.Controls
 {
@@ -41,7 +39,7 @@ namespace MessageCenterUI.View.Controls
         public void RefreshChartMessage(ChartMessage message_chart)
         {
             //功耗模式下，不绘制CPU使用率图表数据
-            if (!App.is_support_power && message_chart.ChartType == ConstDefine.CHART_TYPE.CHART_TYPE_POWER_ECONOMY || App.is_support_power && message_chart.ChartType == ConstDefine.CHART_TYPE.CHART_TYPE_CPU_USAGE)
+            if (!App.is_support_power && message_chart.ChartType == ConstDefine.CHART_TYPE.CHART_TYPE_POWER || App.is_support_power && message_chart.ChartType == ConstDefine.CHART_TYPE.CHART_TYPE_CPU_USAGE)
             {
                 return;
             }

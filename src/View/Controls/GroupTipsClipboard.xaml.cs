@@ -1,6 +1,5 @@
 using MessageCenterUI.Common;
 using MessageCenterUI.Model;
-using MessageCenterUI.View.Windows;
 using MessageCenterUI.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -10,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using UTILITYAPI.Constant;
 
 namespace MessageCenterUI.View.Controls
 {

@@ -9,7 +9,7 @@ using MessageCenterUI.Common;
 using MessageCenterUI.ViewModel;
 using System.Collections.ObjectModel;
 using System.Linq;
-using ConstDefine;
+using static MessageCenterUI.ConstDefine;
 using System.Windows.Media.Animation;
 using System.Collections.Generic;
 
@@ -49,7 +49,7 @@ namespace MessageCenterUI.View.Controls
             if (message.Type != ConstDefine.TIPS_TYPE.TIPS_TYPE_PHONE)
                 return;
 
-            if (message.ShowMode == ConstDefine.TIPS_SHOW_MODE.TIPS_SHOW_MODE_NORMAL)
+            if (message.ShowMode == ConstDefine.SHOW_MODE.SHOW_MODE_CREATE)
                 AddTips(message);           
         }
 

@@ -11,7 +11,7 @@ using System.Windows.Shapes;
 using MessageCenterUI.Common;
 using MessageCenterUI.ViewModel;
 using System.Globalization;
-using ConstDefine;
+using static MessageCenterUI.ConstDefine;
 using MessageCenterUI.Model;
 
 namespace MessageCenterUI.View.Controls

@@ -292,7 +292,7 @@ namespace MessageCenterUI.View.Controls
             {
 
             }
-            else if (ConstDefine.ACTION_AFTER_CLICK.ACTION_AFTER_CLICK_TRAY_CLOSE == action)
+            else if (ConstDefine.ACTION_AFTER_CLICK.ACTION_AFTER_CLICK_CLOSE_MAINWND == action)
             {
                 CommonVM.GetInstance().SetUIReply(CommonVM.WND_UI_REPLY_EVENT.WND_UI_REPLY_EVENT_WND_HIDE, "");
             }
@@ -350,7 +350,7 @@ namespace MessageCenterUI.View.Controls
             int cur_index = 0;
             foreach(SimpleControls.DataItemType1 item in stackpanelItemType1.Children)
             {
-                if(ConstDefine.SELECT_STATUS.SELECT_STATUS_SELECTED == item.GetSelectStatus())
+                if(ConstDefine.SELECT_STATUS.SELECT_STATUS_TRUE == item.GetSelectStatus())
                 {
                     if(string.IsNullOrEmpty(keyword.ToString()))
                     {
