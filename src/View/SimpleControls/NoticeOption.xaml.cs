@@ -18,7 +18,7 @@ namespace MessageCenterUI.View.SimpleControls
                  typeof(NoticeOption), new PropertyMetadata(false, HasNewMessageChangedCallback));
         public static readonly DependencyProperty FontColorProperty =
             DependencyProperty.Register("FontColor", typeof(Color),
-                typeof(NoticeOption), new PropertyMetadata(Color.FromArgb(0, 255, 255, 255), FontColorChange));
+                typeof(NoticeOption), new PropertyMetadata(Color.FromRgb(90, 90, 90), FontColorChange));
 
         public static readonly DependencyProperty OptContentStrProperty =
             DependencyProperty.Register("OptContentStr", typeof(string),
@@ -60,8 +60,8 @@ namespace MessageCenterUI.View.SimpleControls
         public NoticeOption()
         {
             InitializeComponent();
-            // FontColor still has its default here, transparent white (alpha 0). The text stays
-            // invisible until FontColor is set or the tile is selected or deselected.
+            // FontColor still has its default here, the deselected grey (90, 90, 90), so an
+            // unselected tile shows its caption from the start.
             txtContent.Foreground = new SolidColorBrush(FontColor);
             btk = txtContent;
         }
