@@ -63,7 +63,7 @@ namespace MessageCenterUI.Common
         /// <summary>
         /// Splits src into styled runs. Supported opening tags are matched by the start of their
         /// name, f, c, b, i, u or a; any tag containing "/" counts as a closing tag. Text after the
-        /// last tag is not returned.
+        /// last tag, or a text without tags, is the last run.
         /// </summary>
         public static List<HTML_FONT_STYLE> GetHTMLFromString(string src)
         {
@@ -105,6 +105,15 @@ namespace MessageCenterUI.Common
                 }
             } while (start_pos != -1 && end_pos != -1 && end_pos > start_pos);
 
+            if (src.Length > next_paragraph_start)
+            {
+                PARAGRAPH_ITEM paragraph_item = new PARAGRAPH_ITEM();
+                paragraph_item.begin = next_paragraph_start;
+                paragraph_item.end = src.Length;
+                paragraph_item.content = src.Substring(next_paragraph_start);
+                paragraph_list.Add(paragraph_item);
+            }
+
             List<ANALYSE_ITEM> analyse_list = new List<ANALYSE_ITEM>();
 
             // Opening tags are paired from the last one backward with the nearest later unmatched
@@ -126,9 +135,9 @@ namespace MessageCenterUI.Common
 
                     if(!is_match)
                     {
-                        // An opening tag with no closing tag left stops all matching; earlier tags
-                        // are then ignored.
-                        break;
+                        // An opening tag with no closing tag left is skipped; earlier tags are
+                        // still matched.
+                        continue;
                     }
 
                     ANALYSE_ITEM analyse_item = new ANALYSE_ITEM();
@@ -147,10 +156,10 @@ namespace MessageCenterUI.Common
                         String color_str = tag_list[i].content.ToLower().Replace('<', ' ');
                         color_str = color_str.Replace('>', ' ');
                         color_str = color_str.Replace('#', ' ');
-                        color_str = color_str.Replace('c', ' ').Trim();
-                        // The hex digits left after removing '<', '>', '#' and 'c' are parsed;
-                        // e.g. "<c#FF0000>" gives 0xFF0000. Non-hex text throws and sends the
-                        // caller to its plain-text fallback.
+                        color_str = color_str.Remove(color_str.IndexOf('c'), 1).Trim();
+                        // The hex digits left after removing '<', '>', '#' and the tag's letter c
+                        // are parsed; e.g. "<c#3366CC>" gives 0x3366CC. Non-hex text throws and
+                        // sends the caller to its plain-text fallback.
                         analyse_item.para = Convert.ToInt32(color_str, 16);
                     }
                     else if (tag_list[i].content.ToLower().IndexOf("<b") >= 0)

@@ -259,12 +259,12 @@ namespace MessageCenterUI.Common
 
             if( filepath.IndexOf("file='") != -1)
             {
-                // Index is taken from the first quote in the string, so file=' must hold the first
-                // quote for the extracted name to be right.
-                int index = filepath.Substring(filepath.IndexOf("'") + 1).IndexOf("'");
+                // The name runs from the quote after file=' to the next quote.
+                int name_start = filepath.IndexOf("file='") + "file='".Length;
+                int index = filepath.Substring(name_start).IndexOf("'");
                 if( index != -1)
                 {
-                    full_path = filepath.Substring(filepath.IndexOf("'") + 1, index);
+                    full_path = filepath.Substring(name_start, index);
                 }
             }
             
@@ -349,9 +349,10 @@ namespace MessageCenterUI.Common
                 textblock.Inlines.Clear();
                 for (int i = 0; i < list_html.Count; i++)
                 {
-                    // Font size comes only from the markup; an untagged run keeps size 0 from
-                    // HTML_FONT_STYLE.
-                    formatted_text.SetFontSize(list_html[i].font, begin_index, list_html[i].content.Length);
+                    // Font size comes from the markup; a run outside any size tag keeps the text
+                    // block's own size.
+                    double font_size = list_html[i].font > 0 ? list_html[i].font : textblock.FontSize;
+                    formatted_text.SetFontSize(font_size, begin_index, list_html[i].content.Length);
                     // Color is 0xRRGGBB; e.g. 0x3366CC gives R=0x33, G=0x66, B=0xCC. Untagged runs
                     // get 0, which is black.
                     SolidColorBrush clb = new SolidColorBrush(Color.FromRgb( (byte)((list_html[i].color & 0xFF0000) >> 16), (byte)((list_html[i].color & 0x00FF00) >> 8),(byte)( list_html[i].color & 0x0000FF)));
@@ -390,7 +391,7 @@ namespace MessageCenterUI.Common
                     }
 
                     cinline.Foreground = clb;
-                    cinline.FontSize = list_html[i].font;
+                    cinline.FontSize = font_size;
                     if (list_html[i].bold)
                     {
                         cinline.FontWeight = System.Windows.FontWeights.Bold;

@@ -200,9 +200,8 @@ namespace MessageCenterUI.View.Controls
 
         /// <summary>
         /// Orders rows by level, highest first, then by timestamp, newest first. The scan stops at
-        /// the first row the new message should precede. Note that a newer row with a lower level
-        /// is also skipped past, because the timestamp check is reached once the level is not
-        /// greater.
+        /// the first row the new message should precede; timestamps are compared only within the
+        /// same level.
         /// </summary>
         private int SortItem(Panel parent, TipsBase message)
         {
@@ -215,7 +214,7 @@ namespace MessageCenterUI.View.Controls
                 {
                     index++;
                 }
-                else if (tips_write_time > message.Timestamp)
+                else if (tips_level == message.Level && tips_write_time > message.Timestamp)
                 {
                     index++;
                 }

@@ -75,6 +75,7 @@ namespace MessageCenterUI.View.Controls
         private const int SPLIT_HEIGHT = 5;
         private const int ITEM_TYPE1_HEIGHT = 28;
         private const int ITEM_TYPE2_HEIGHT = 28;
+        private const int TITLE_LIMIT_WIDTH = 9999;
         #endregion
 
         private bool effectAnimationTag = true;
@@ -253,6 +254,16 @@ namespace MessageCenterUI.View.Controls
             #endregion
 
             #region
+            if(data_context.TitleShowhtml)
+            {
+                FormattedText formatted_title_text;
+                UICommonTools.SetHTMLLanguage(txtTitle, data_context.TitleTxt, null, TITLE_LIMIT_WIDTH, out formatted_title_text);
+            }
+            else
+            {
+                txtTitle.Text = data_context.TitleTxt;
+            }
+
             if(data_context.ContentShowhtml)
             {
                 UICommonTools.SetHTMLLanguage(txtContent, (data_context as Model.NormalMessage).ContentTxt, HypeLinkClickEvent, txtContent.Width, out formatted_content_text);
@@ -373,8 +384,8 @@ namespace MessageCenterUI.View.Controls
 
         private void btnFold_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // The toggle runs even without a message, but the reply is skipped. "1" means folded
-            // and "0" means unfolded, after the toggle.
+            // The toggle runs even without a message, but the reply is skipped. The reply is the
+            // FOLD_STATUS after the toggle, as the service sends it: "0" folded, "1" unfolded.
             FoldTag = !FoldTag;
             if(null == data_context)
             {
@@ -383,7 +394,7 @@ namespace MessageCenterUI.View.Controls
 
             ViewModel.MessageVM.GetInstance().SetUIReply(
                 data_context.Guid,
-                ConstDefine.REPLY_EVENT.REPLY_EVENT_CLICK_FOLD_BTN, FoldTag?"1":"0");
+                ConstDefine.REPLY_EVENT.REPLY_EVENT_CLICK_FOLD_BTN, ((int)(FoldTag ? ConstDefine.FOLD_STATUS.FOLD_STATUS_FOLD : ConstDefine.FOLD_STATUS.FOLD_STATUS_UNFOLD)).ToString());
             e.Handled = true;
         }
 
@@ -436,6 +447,7 @@ namespace MessageCenterUI.View.Controls
             ViewModel.MessageVM.GetInstance().SetUIReply(
             data_context.Guid,
             ConstDefine.REPLY_EVENT.REPLY_EVENT_CLICK_CLOSE_BTN, "0");
+            e.Handled = true;
         }
 
         private void CloseOption2_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -450,6 +462,7 @@ namespace MessageCenterUI.View.Controls
             ViewModel.MessageVM.GetInstance().SetUIReply(
             data_context.Guid,
             ConstDefine.REPLY_EVENT.REPLY_EVENT_CLICK_CLOSE_BTN, "1");
+            e.Handled = true;
         }
 
         private void userControl_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

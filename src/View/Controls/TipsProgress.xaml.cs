@@ -63,6 +63,12 @@ namespace MessageCenterUI.View.Controls
         {
             DataContext = context;
             data_context = context as ProgressMessage;
+            // The close popup needs two choices, as in TipsNormal.
+            if (data_context != null && data_context.CloseOption.Count >= 2)
+            {
+                CloseOption1.OptionContent = data_context.CloseOption[0];
+                CloseOption2.OptionContent = data_context.CloseOption[1];
+            }
         }
 
         /// <summary>
@@ -144,9 +150,9 @@ namespace MessageCenterUI.View.Controls
 
         private void SetClickAction(ConstDefine.ACTION_AFTER_CLICK action)
         {
-            // Only the no-action case hides the window; other actions send nothing here beyond the
-            // click reply.
-            if (action == ConstDefine.ACTION_AFTER_CLICK.ACTION_AFTER_CLICK_NONE)
+            // Only the close-main-window action hides the window; other actions send nothing here
+            // beyond the click reply.
+            if (action == ConstDefine.ACTION_AFTER_CLICK.ACTION_AFTER_CLICK_CLOSE_MAINWND)
             {
                 CommonVM.GetInstance().SetUIReply(CommonVM.WND_UI_REPLY_EVENT.WND_UI_REPLY_EVENT_WND_HIDE);
             }
@@ -204,6 +210,7 @@ namespace MessageCenterUI.View.Controls
             // The popup is closed before the null check so it never stays open; "0" and "1" tell
             // the host which option was picked.
             MessageVM.GetInstance().SetUIReply(data_context.Guid, ConstDefine.REPLY_EVENT.REPLY_EVENT_CLICK_CLOSE_BTN, "0");
+            e.Handled = true;
         }
 
         private void CloseOption2_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -214,6 +221,7 @@ namespace MessageCenterUI.View.Controls
                 return;
             }
             MessageVM.GetInstance().SetUIReply(data_context.Guid, ConstDefine.REPLY_EVENT.REPLY_EVENT_CLICK_CLOSE_BTN, "1");
+            e.Handled = true;
         }
 
         private void userControl_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
