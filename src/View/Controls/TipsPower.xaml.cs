@@ -72,6 +72,7 @@ namespace MessageCenterUI.View.Controls
             ViewModel.MessageVM.GetInstance().SetUIReply(
                 data_context.Guid,
                 ConstDefine.REPLY_EVENT.REPLY_EVENT_CLICK_MAIN_BTN, "");
+            e.Handled = true;
         }
 
         private void UserControl_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

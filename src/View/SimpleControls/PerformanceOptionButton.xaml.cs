@@ -1,3 +1,4 @@
+using MessageCenterUI.Common;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -67,9 +68,11 @@ namespace MessageCenterUI.View.SimpleControls
         /// </summary>
         public double GetOptionWidth()
         {
-            // This is a fixed width. It does not depend on OptionContent, so long text is not
-            // measured here.
-            return 130;
+            // The label measured in the text block's font with a 9999 limit so it does not wrap,
+            // plus its left margin and the check mark with its margins; a 40-wide label gives
+            // 40 + 12 + 12 + 8 + 12 = 84.
+            return UICommonTools.GetNormalStringSize(OptionContent, txtContent, 9999).Width
+                + txtContent.Margin.Left + pathSelected.Width + pathSelected.Margin.Left + pathSelected.Margin.Right;
         }
         public PerformanceOptionButton()
         {
