@@ -77,8 +77,12 @@ namespace MessageCenterUI.View.Controls
                 // fold state below is still rebuilt.
                 PhoneMessage tempPM = tempAppMessage.MessagesAll.FirstOrDefault(phMsg => {return (phMsg.MsgKey==tempPhoneMessage.MsgKey); });
                 tempAppMessage.MessagesAll.Remove(tempPM);
+                foreach (PhoneMessage pm in tempAppMessage.MessagesAll)
+                {
+                    pm.ShowMessageCount = false;
+                }
                 // This rebuilds the folded view the same way AddTips does: Messages holds the
-                // first two of MessagesAll, and the second one carries the "+N" count.
+                // first two of MessagesAll, and only the second one carries the "+N" count.
                 if (tempAppMessage.MessagesAll.Count >= 2)
                 {
                     tempAppMessage.Messages.Clear();
@@ -93,9 +97,8 @@ namespace MessageCenterUI.View.Controls
                     }
                     if (tempAppMessage.MessagesAll.Count > MessagesNotFold)
                     {
-                        // Example: 5 messages left gives "+3" on the second folded row. The "+N"
-                        // text is set here but never cleared, so it can stay on a message that
-                        // later moves to the top row.
+                        // Example: 5 messages left gives "+3" on the second folded row. Every
+                        // other row's count was hidden above.
                         tempAppMessage.Messages[1].MessageCount = "+";
                         int count = tempAppMessage.MessagesAll.Count - MessagesNotFold;
                         tempAppMessage.Messages[1].MessageCount += count.ToString();
@@ -113,10 +116,11 @@ namespace MessageCenterUI.View.Controls
                 {
                     tempAppMessage.Messages.Clear();
                     // One message left: always show the full list and hide the fold button. Its
-                    // post time is hidden, just as a new group's first message has no time under
-                    // it.
+                    // post time is hidden and the group header shows it, just as for a new
+                    // group's first message.
                     tempAppMessage.ShowMessagesAll = true;
                     tempAppMessage.ShowMessages = false;
+                    tempAppMessage.ShowLastTime = true;
                     tempAppMessage.ShowFoldTag = false;
                     tempAppMessage.MessagesAll[0].ShowMsgPostTime = false;
                 }
@@ -164,6 +168,10 @@ namespace MessageCenterUI.View.Controls
             if (tempPhoneMessage == null)
                 return;
 
+            // Line breaks become spaces so that each message takes one trimmed line in the item
+            // template.
+            tempPhoneMessage.MsgContent = tempPhoneMessage.MsgContent.Replace('\r', ' ');
+            tempPhoneMessage.MsgContent = tempPhoneMessage.MsgContent.Replace('\n', ' ');
             AppMessage tempAppMessage = AppMessages.FirstOrDefault(appMsg => { return (appMsg.AppName == tempPhoneMessage.MsgAppName); });
             if( tempAppMessage != null )
             {
@@ -182,10 +190,6 @@ namespace MessageCenterUI.View.Controls
                 }
                 else
                 {
-                    // Line breaks become spaces so that each message takes one trimmed line in the
-                    // item template.
-                    tempPhoneMessage.MsgContent = tempPhoneMessage.MsgContent.Replace('\r', ' ');
-                    tempPhoneMessage.MsgContent = tempPhoneMessage.MsgContent.Replace('\n', ' ');
                     tempAppMessage.MessagesAll.Add(tempPhoneMessage);
                     List<PhoneMessage> tempMessageList = new List<PhoneMessage>();
                     // The group is copied into a List because ObservableCollection has no Sort; it
@@ -203,8 +207,9 @@ namespace MessageCenterUI.View.Controls
                     foreach (PhoneMessage tempMessage in tempMessageList)
                     {
                         // Once a group holds more than one message, each row shows its own post
-                        // time.
+                        // time; the "+N" count is set again below for the second row only.
                         tempMessage.ShowMsgPostTime = true;
+                        tempMessage.ShowMessageCount = false;
                         tempAppMessage.MessagesAll.Add(tempMessage);
                     }
                     if (tempAppMessage.MessagesAll.Count >= 2)
@@ -234,17 +239,15 @@ namespace MessageCenterUI.View.Controls
                         }
                     }
                 }
-                // LatestTime takes the incoming message's time even when older messages exist, so
-                // a late-arriving old message can move its group below newer ones.
-                tempAppMessage.LatestTime = tempPhoneMessage.MsgPostTime;
+                // LatestTime takes the newest message's time, the first of MessagesAll, so a
+                // late-arriving old message does not move its group below newer ones.
+                tempAppMessage.LatestTime = tempAppMessage.MessagesAll[0].MsgPostTime;
             }
             else
             {
                 // A new group's single message shows no time of its own; the group header shows
                 // LatestTime instead.
                 tempPhoneMessage.ShowMsgPostTime = false;
-                tempPhoneMessage.MsgContent = tempPhoneMessage.MsgContent.Replace('\r', ' ');
-                tempPhoneMessage.MsgContent = tempPhoneMessage.MsgContent.Replace('\n', ' ');
                 AppMessage newAppMsg = new AppMessage();
                 newAppMsg.AppIconPathSize = tempPhoneMessage.MsgIconPathSize;
                 // The icon bytes are copied into a new array sized from MsgIconPathSize. BlockCopy
