@@ -181,7 +181,7 @@ namespace MessageCenterUI.Common
             RegistryKey regkeyModuleCostom = regkey1.OpenSubKey(@"Software\Galvorio\PCManager\HiShare", true);
             if (regkeyModuleCostom != null)
             {
-                System.UInt32.TryParse(regkeyModuleCostom.GetValue("PairDeviceVersion").ToString(), out version);
+                System.UInt32.TryParse(Convert.ToString(regkeyModuleCostom.GetValue("PairDeviceVersion")), out version);
 
                 if (version >= 0xA000064u)
                 {
