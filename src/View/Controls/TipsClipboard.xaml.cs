@@ -67,6 +67,10 @@ namespace MessageCenterUI.View.Controls
         {
             this.DataContext = context;
             data_context = context as ClipboardMessage;
+            if (data_context != null)
+            {
+                txtTime.Text = DateTimeTools.GetDateTimeFromMil(GetClipboardTimestamp()).ToString("yyyy/MM/dd HH:mm");
+            }
         }
 
         public void InsertIntoParent(Panel parent_container, object data_context, bool animation, int index = 0)
