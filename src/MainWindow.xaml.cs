@@ -393,8 +393,6 @@ namespace MessageCenterUI
         {
             lock (this.window_status_locker)
             {
-                // Pairs with the TransInit call in the constructor.
-                CommonTools.TransUninit();
                 CommonVM.GetInstance().SetUIReply(CommonVM.WND_UI_REPLY_EVENT.WND_UI_REPLY_EVENT_STATUS_CHANGE, "0");
                 DocVM.GetInstance().SetUIReply(ConstDefine.DOC_REPLY_EVENT.DOC_REPLY_EVENT_DISCONNECT, "");
 
@@ -412,6 +410,9 @@ namespace MessageCenterUI
                 CommonVM.GetInstance().SendUILayoutSync(ui_status);
                 // The per-app phone list is not carried over. Only the flags above are saved.
                 this.PhoneAppMessages.Clear();
+                // Pairs with the TransInit call in the constructor, after the last send through
+                // the helper.
+                CommonTools.TransUninit();
                 this.Close();
             }
         }
