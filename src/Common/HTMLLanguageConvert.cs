@@ -147,8 +147,13 @@ namespace MessageCenterUI.Common
                     if (tag_list[i].content.ToLower().IndexOf("<f") >= 0)
                     {
                         analyse_item.style = FONT_STYLE.FONT_STYLE_SIZE;
-                        // Size tags always give 14; any value inside the tag is not read.
-                        analyse_item.para = 14;
+                        String font_str = tag_list[i].content.ToLower().Replace('<', ' ');
+                        font_str = font_str.Replace('>', ' ');
+                        font_str = font_str.Remove(font_str.IndexOf('f'), 1).Trim();
+                        // The decimal number left after removing '<', '>' and the tag's letter f
+                        // is the size; e.g. "<f16>" gives 16. Other text throws and sends the
+                        // caller to its plain-text fallback.
+                        analyse_item.para = Convert.ToInt32(font_str);
                     }
                     else if (tag_list[i].content.ToLower().IndexOf("<c") >= 0)
                     {

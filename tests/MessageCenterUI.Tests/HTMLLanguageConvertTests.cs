@@ -32,6 +32,15 @@ namespace MessageCenterUI.Tests
         }
 
         [Fact]
+        public void SizeTagGivesItsNumberAndOtherTextThrows()
+        {
+            List<HTML_FONT_STYLE> runs = HTMLLanguageConvert.GetHTMLFromString("<f16>Big</f> small");
+            Assert.Equal(new[] { "Big", " small" }, Runs(runs));
+            Assert.Equal(new[] { 16, 0 }, runs.Select(run => run.font));
+            Assert.Throws<System.FormatException>(() => HTMLLanguageConvert.GetHTMLFromString("<fbig>Big</f>"));
+        }
+
+        [Fact]
         public void UnclosedTagIsSkippedAndClosedTagsStillApply()
         {
             List<HTML_FONT_STYLE> runs = HTMLLanguageConvert.GetHTMLFromString("<i>slanted</i> and <b>open");
@@ -43,7 +52,7 @@ namespace MessageCenterUI.Tests
         [Fact]
         public void NestedTagsCombine()
         {
-            List<HTML_FONT_STYLE> runs = HTMLLanguageConvert.GetHTMLFromString("<f>big <b>bold <a>link</a></b></f>");
+            List<HTML_FONT_STYLE> runs = HTMLLanguageConvert.GetHTMLFromString("<f14>big <b>bold <a>link</a></b></f>");
             Assert.Equal(new[] { "big ", "bold ", "link" }, Runs(runs));
             Assert.All(runs, run => Assert.Equal(14, run.font));
             Assert.Equal(new[] { false, true, true }, runs.Select(run => run.bold));

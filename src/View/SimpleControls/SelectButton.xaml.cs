@@ -68,8 +68,8 @@ namespace MessageCenterUI.View.SimpleControls
         }
 
         /// <summary>
-        /// A click only swaps TRUE and FALSE. The NONE state can only be left by setting
-        /// SelectStatus from code.
+        /// A click only swaps TRUE and FALSE, and is then handled so the card holding the button
+        /// does not take it too. The NONE state can only be left by setting SelectStatus from code.
         /// </summary>
         private void UserControl_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
@@ -88,6 +88,7 @@ namespace MessageCenterUI.View.SimpleControls
                     }
                     break;
             }
+            e.Handled = ConstDefine.SELECT_STATUS.SELECT_STATUS_NONE != SelectStatus;
         }
 
     }
