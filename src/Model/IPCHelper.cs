@@ -588,8 +588,9 @@ namespace MessageCenterUI.Model
 
         /// <summary>
         /// Full notice resync. The refresh event is raised first, with both lists complete, and the
-        /// power state follows from the same message. Subscribers to the power event therefore also
-        /// see it during a resync, not only from the dedicated power callback.
+        /// power notice, when the message carries one, follows from the same message. Subscribers to
+        /// the power event therefore also see it during a resync, not only from the dedicated power
+        /// callback.
         /// </summary>
         private void OnRecvUISyncMessage(ConstDefine.UISyncMessage_IPC message)
         {
@@ -617,8 +618,12 @@ namespace MessageCenterUI.Model
             }
 
 
-            // PowerItem is a single pointer, not an array, and is always read here, even when both
-            // lists are empty.
+            // PowerItem is a single pointer, not an array; zero means the resync carries no power
+            // notice.
+            if (IntPtr.Zero == message.PowerItem)
+            {
+                return;
+            }
             PowerMessage power_message = new PowerMessage();
             ConstDefine.PowerMessage_IPC power_message_ipc = (ConstDefine.PowerMessage_IPC)Marshal.PtrToStructure(message.PowerItem, typeof(ConstDefine.PowerMessage_IPC));
             power_message.CopyFromPowerMessage_IPC(power_message_ipc);

@@ -133,5 +133,22 @@ namespace MessageCenterUI.Tests
                 Assert.Equal("sync-power", Assert.Single(events.Of<PowerMessage>("RefeshPowerMessageEvent")).Guid);
             }
         }
+
+        [Fact]
+        public void ResyncWithoutPowerNoticeRaisesNoPowerEvent()
+        {
+            var sync = Service.Callback<IPCHelper.UISyncMessageCallback>("RegisterUISyncMessageCallback");
+            ConstDefine.UISyncMessage_IPC message = new ConstDefine.UISyncMessage_IPC();
+            message.ProgressItems = Service.Pointers(1024);
+            message.NormalItems = Service.Pointers(1024, Service.Struct(NormalNotice("sync-only-normal")));
+            message.NormalItemsLength = 1;
+            using (Recorder events = new Recorder(MessageVM.GetInstance()))
+            {
+                sync(message);
+
+                Assert.Equal(new[] { "ClearMessageEvent", "AddMessageEvent" }, events.Names);
+                Assert.Equal("sync-only-normal", Assert.Single(events.Of<TipsBase>("AddMessageEvent")).Guid);
+            }
+        }
     }
 }
