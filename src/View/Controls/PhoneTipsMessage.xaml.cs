@@ -129,6 +129,14 @@ namespace MessageCenterUI.View.Controls
                     // The group itself goes away once its last message does.
                     AppMessages.Remove(tempAppMessage);
                 }
+
+                // A group that keeps messages takes the newest one's time, as AddTips does, and
+                // the groups are ordered again.
+                if (tempAppMessage.MessagesAll.Count > 0)
+                {
+                    tempAppMessage.LatestTime = tempAppMessage.MessagesAll[0].MsgPostTime;
+                    SortAppMessages();
+                }
             }
 
             return true;
