@@ -15,7 +15,7 @@ namespace MessageCenterUI.Common.UIConverter
         private const int ICON_HEIGHT = 18;
         /// <summary>
         /// A missing attribute gives a zero margin, and malformed numbers or too few fields are
-        /// caught and also give zero; a null value throws before the try.
+        /// caught and also give zero, as does a null value.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -25,10 +25,10 @@ namespace MessageCenterUI.Common.UIConverter
             int top = 0;
             int right = 0;
             int buttom = 0;
-            int index = src.IndexOf("source='");
-            int index2 = src.IndexOf("dest='");
             try
             {
+                int index = src.IndexOf("source='");
+                int index2 = src.IndexOf("dest='");
                 if (index != -1 && index2 != -1)
                 {
                     // 8 and 6 are the lengths of "source='" and "dest='"; the value runs up to the
