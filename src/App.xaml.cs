@@ -50,9 +50,17 @@ namespace MessageCenterUI
             {
                 if (process.Id != current.Id)
                 {
-                    if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == current.MainModule.FileName)
+                    try
                     {
-                        return process;
+                        if (Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == process.MainModule.FileName)
+                        {
+                            return process;
+                        }
+                    }
+                    catch (System.ComponentModel.Win32Exception)
+                    {
+                        // Another user's process, whose path cannot be read, is not taken as the
+                        // old instance.
                     }
                 }
             }

@@ -185,6 +185,7 @@ namespace MessageCenterUI.Common
 
                 if (version >= 0xA000064u)
                 {
+                    regkeyModuleCostom.Close();
                     return true;
                 }
                 regkeyModuleCostom.Close();

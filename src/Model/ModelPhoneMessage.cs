@@ -402,12 +402,19 @@ namespace MessageCenterUI.Model
                         // raised for the icon.
                         largeIconPath = new byte[message.LargeIconPathSize];
                         // Copies exactly Size bytes from the unmanaged buffer, so the pointer must
-                        // cover that many bytes.
-                        Marshal.Copy(message.LargeIconPath, largeIconPath, 0, message.LargeIconPathSize);
+                        // cover that many bytes. A message without the icon has a null pointer and
+                        // size 0, and nothing is copied.
+                        if (largeIconPath.Length > 0)
+                        {
+                            Marshal.Copy(message.LargeIconPath, largeIconPath, 0, message.LargeIconPathSize);
+                        }
                         break;
                     case "MsgIconPath":
                         msgIconPath = new byte[message.MsgIconPathSize];
-                        Marshal.Copy(message.MsgIconPath, msgIconPath, 0, message.MsgIconPathSize);
+                        if (msgIconPath.Length > 0)
+                        {
+                            Marshal.Copy(message.MsgIconPath, msgIconPath, 0, message.MsgIconPathSize);
+                        }
                         break;
                     case "MessageCount":
                         // These are not taken from the IPC struct. The count and post-time flags

@@ -58,9 +58,12 @@ namespace MessageCenterUI.ViewModel
                     {
                         // The close-tips message is sent before Remove, since the entry and its
                         // Guid are gone afterwards.
-                        if (messages.ContainsKey(para))
+                        lock (locker)
                         {
-                            CommonTools.SendUICloseTips(messages[para].Guid);
+                            if (messages.ContainsKey(para))
+                            {
+                                CommonTools.SendUICloseTips(messages[para].Guid);
+                            }
                         }
                         Remove(para);
                     }

@@ -88,11 +88,14 @@ namespace MessageCenterUI.ViewModel
                         // still sent to the service.
                         if (int.TryParse(para, out index))
                         {
-                            if (messages.ContainsKey(index))
+                            lock (locker)
                             {
-                                // The tip is closed only for a known index; Remove still runs and
-                                // raises RemoveDocEvent even if the index is unknown.
-                                CommonTools.SendUICloseTips(messages[index].Guid);
+                                if (messages.ContainsKey(index))
+                                {
+                                    // The tip is closed only for a known index; Remove still runs
+                                    // and raises RemoveDocEvent even if the index is unknown.
+                                    CommonTools.SendUICloseTips(messages[index].Guid);
+                                }
                             }
                             Remove(index);
                         }

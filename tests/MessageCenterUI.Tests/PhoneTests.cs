@@ -49,6 +49,17 @@ namespace MessageCenterUI.Tests
 
                 Assert.Equal(new[] { "phone-1" }, events.Of<string>("RemoveMessageEvent"));
                 Assert.Equal("chat|42", ((PhoneMessage)Assert.Single(events.Of<TipsBase>("RemovePhoneMessageEvent"))).MsgKey);
+
+                // A message without icons comes with null pointers and zero sizes.
+                message.MsgIconPath = IntPtr.Zero;
+                message.MsgIconPathSize = 0;
+                message.LargeIconPath = IntPtr.Zero;
+                message.LargeIconPathSize = 0;
+                send(message);
+
+                PhoneMessage plain = (PhoneMessage)events.Of<TipsBase>("AddMessageEvent")[1];
+                Assert.Empty(plain.MsgIconPath);
+                Assert.Empty(plain.LargeIconPath);
             }
         }
 

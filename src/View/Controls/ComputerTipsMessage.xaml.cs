@@ -88,6 +88,7 @@ namespace MessageCenterUI.View.Controls
             if (message.GuidDes != "" && ui_items.ContainsKey(message.GuidDes))
             {
                 ui_items[message.GuidDes].RemoveTips(false);
+                ui_items.Remove(message.GuidDes);
                 CommonTools.SendUICloseTips(message.GuidDes);
             }
             if (message.ShowMode == ConstDefine.SHOW_MODE.SHOW_MODE_CREATE)

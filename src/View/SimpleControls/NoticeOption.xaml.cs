@@ -54,7 +54,7 @@ namespace MessageCenterUI.View.SimpleControls
         #endregion
         /// <summary>
         /// This field is static, so it holds the text block of the most recently constructed
-        /// NoticeOption. FontColorChange writes to it whatever instance changed.
+        /// NoticeOption.
         /// </summary>
         private static TextBlock btk;
         public NoticeOption()
@@ -89,13 +89,12 @@ namespace MessageCenterUI.View.SimpleControls
             }
         }
         /// <summary>
-        /// This callback ignores d and uses the shared field. If a FontColor set in XAML arrives
-        /// before any instance has been constructed, btk is null here.
+        /// Recolours the text of the tile whose FontColor changed.
         /// </summary>
         private static void FontColorChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             Color FontColor = (Color)e.NewValue;
-            btk.Foreground = new SolidColorBrush(FontColor);
+            (d as NoticeOption).txtContent.Foreground = new SolidColorBrush(FontColor);
         }
         public Color FontColor
         {
