@@ -17,7 +17,7 @@ namespace MessageCenterUI.Common
         };
 
         [DllImport("MessageCenterUITrans.dll")]
-        private static extern void Log(LOG_LEVEL reply_event, [MarshalAs(UnmanagedType.LPWStr)] string message);
+        private static extern void Log(LOG_LEVEL level, [MarshalAs(UnmanagedType.LPWStr)] string message);
 
         [DllImport("MessageCenterUITrans.dll")]
         public static extern void StopLogger();

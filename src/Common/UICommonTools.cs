@@ -52,7 +52,7 @@ namespace MessageCenterUI.Common
         private static int GetIconIndex(string pszFile)
         {
             SHFILEINFO sfi = new SHFILEINFO();
-            Shell32.SHGetFileInfo(pszFile, (uint)0, ref sfi, (uint)Marshal.SizeOf<SHFILEINFO>(sfi),
+            Shell32.SHGetFileInfo(pszFile, 0, ref sfi, (uint)Marshal.SizeOf<SHFILEINFO>(sfi),
                 0x4010u);
             return sfi.iIcon;
         }
@@ -421,7 +421,7 @@ namespace MessageCenterUI.Common
             catch (Exception ex)
             {
                 System.Windows.Media.Typeface typeface = new System.Windows.Media.Typeface(textblock.FontFamily, textblock.FontStyle, textblock.FontWeight, textblock.FontStretch);
-                formatted_text = new FormattedText(content.ToString(), System.Threading.Thread.CurrentThread.CurrentCulture, FlowDirection.LeftToRight, typeface, textblock.FontSize, Brushes.Black);
+                formatted_text = new FormattedText(content, System.Threading.Thread.CurrentThread.CurrentCulture, FlowDirection.LeftToRight, typeface, textblock.FontSize, Brushes.Black);
                 formatted_text.MaxTextWidth = limit_width;
                 textblock.Inlines.Clear();
                 textblock.Text = content;

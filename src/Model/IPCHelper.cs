@@ -180,9 +180,9 @@ namespace MessageCenterUI.Model
         public event OnRecvWndCloseEventHandler OnRecvWndCloseEvent = null;
         public delegate void OnRecvNormalMessageEventHandler(NormalMessage message_normal);
         public event OnRecvNormalMessageEventHandler OnRecvNormalMessageEvent = null;
-        public delegate void OnRecvPhoneMessageEventHandler(PhoneMessage message_normal);
+        public delegate void OnRecvPhoneMessageEventHandler(PhoneMessage message_phone);
         public event OnRecvPhoneMessageEventHandler OnRecvPhoneMessageEvent = null;
-        public delegate void OnRecvPhoneMessageCloseEventHandler(PhoneMessage message_normal);
+        public delegate void OnRecvPhoneMessageCloseEventHandler(PhoneMessage message_phone);
         public event OnRecvPhoneMessageCloseEventHandler OnRecvPhoneMessageCloseEvent = null;
         public delegate void OnRecvProgressMessageEventHandler(ProgressMessage message_progress);
         public event OnRecvProgressMessageEventHandler OnRecvProgressMessageEvent = null;
@@ -259,16 +259,16 @@ namespace MessageCenterUI.Model
         public delegate void OnRecvPerformanceStatusEventHandler(PerformanceStatusMessage performance_status);
         public event OnRecvPerformanceStatusEventHandler OnRecvPerformanceStatusEvent = null;
 
-        public delegate void OnRecvNotifyAbilityEventHandler(NotifyAbilityMessage phone_status);
+        public delegate void OnRecvNotifyAbilityEventHandler(NotifyAbilityMessage notify_ability);
         public event OnRecvNotifyAbilityEventHandler OnRecvNotifyAbilityEvent = null;
 
-        public delegate void OnRecvMultiDeviceSyncEventHandler(MultiDeviceSyncMessage phone_status);
+        public delegate void OnRecvMultiDeviceSyncEventHandler(MultiDeviceSyncMessage multi_device_sync);
         public event OnRecvMultiDeviceSyncEventHandler OnRecMultiDeviceSyncEvent = null;
 
-        public delegate void OnRecvPhoneClickEnableEventHandler(PhoneClickEnableMessage phone_status);
+        public delegate void OnRecvPhoneClickEnableEventHandler(PhoneClickEnableMessage phone_click_enable);
         public event OnRecvPhoneClickEnableEventHandler OnRecPhoneClickEnableEvent = null;
 
-        public delegate void OnRecvPhoneLockedEventHandler(PhoneLockedMessage phone_status);
+        public delegate void OnRecvPhoneLockedEventHandler(PhoneLockedMessage phone_locked);
         public event OnRecvPhoneLockedEventHandler OnRecPhoneLockedEvent = null;
 
         /// <summary>
@@ -706,14 +706,11 @@ namespace MessageCenterUI.Model
                 OnRecMultiDeviceSyncEvent(multi_status_message);
             }
 
-            PhoneClickEnableMessage phone_status = new PhoneClickEnableMessage();
-            if (phone_status != null)
+            PhoneClickEnableMessage phone_click_enable = new PhoneClickEnableMessage();
+            phone_click_enable.PhoneClickEnable = message.PhoneClickEnable;
+            if (OnRecPhoneClickEnableEvent != null)
             {
-                phone_status.PhoneClickEnable = message.PhoneClickEnable;
-                if (OnRecPhoneClickEnableEvent != null)
-                {
-                    OnRecPhoneClickEnableEvent(phone_status);
-                }
+                OnRecPhoneClickEnableEvent(phone_click_enable);
             }
 
             PhoneLockedMessage locked_status = new PhoneLockedMessage();
@@ -779,11 +776,11 @@ namespace MessageCenterUI.Model
 
         private void OnRecvPerformanceStatus(ConstDefine.PerformanceStatus_IPC message)
         {
-            PerformanceStatusMessage record_status_message = new PerformanceStatusMessage();
-            record_status_message.CopyFromPerformanceStatus_IPC(message);
+            PerformanceStatusMessage performance_status_message = new PerformanceStatusMessage();
+            performance_status_message.CopyFromPerformanceStatus_IPC(message);
             if (OnRecvPerformanceStatusEvent != null)
             {
-                OnRecvPerformanceStatusEvent(record_status_message);
+                OnRecvPerformanceStatusEvent(performance_status_message);
             }
         }
 
@@ -812,14 +809,11 @@ namespace MessageCenterUI.Model
         /// </summary>
         private void OnRecvPhoneCLickEnable(ConstDefine.PhoneCLickEnable_IPC message)
         {
-            PhoneClickEnableMessage phone_status = new PhoneClickEnableMessage();
-            if (phone_status != null)
-            {
-                phone_status.CopyFromPhoneCLickEnable_IPC(message);
-            }
+            PhoneClickEnableMessage phone_click_enable = new PhoneClickEnableMessage();
+            phone_click_enable.CopyFromPhoneCLickEnable_IPC(message);
             if (OnRecPhoneClickEnableEvent != null)
             {
-                OnRecPhoneClickEnableEvent(phone_status);
+                OnRecPhoneClickEnableEvent(phone_click_enable);
             }
 
         }

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using Console = System.Console;
 
 namespace MessageCenterUI.Model
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using Console = System.Console;
 
 namespace MessageCenterUI.Model
 {
@@ -269,10 +268,10 @@ namespace MessageCenterUI.Model
                             {
                                 var info_temp_new = typeof(DataItemType1).GetProperty(info_temp.Name, BindingFlags.Public | BindingFlags.Instance);
   
-                               var  fieldInfo_temp_ = typeof(ConstDefine.ITEM_DATA).GetField(info_temp.Name, BindingFlags.Public | BindingFlags.Instance);
+                               var fieldInfo_temp = typeof(ConstDefine.ITEM_DATA).GetField(info_temp.Name, BindingFlags.Public | BindingFlags.Instance);
                                 // GetField returns null for a property with no matching field, and
                                 // this line then throws. A type mismatch throws from SetValue.
-                                info_temp_new.SetValue(new_item, fieldInfo_temp_.GetValue(item));
+                                info_temp_new.SetValue(new_item, fieldInfo_temp.GetValue(item));
                             }
                             Items.Add(new_item);
                         }
@@ -286,8 +285,8 @@ namespace MessageCenterUI.Model
                             {
                                 var info_temp_new = typeof(DataItemType2).GetProperty(info_temp.Name, BindingFlags.Public | BindingFlags.Instance);
 
-                               var  fieldInfo_temp_ = typeof(ConstDefine.ITEM_DATA_TXT).GetField(info_temp.Name, BindingFlags.Public | BindingFlags.Instance);
-                                info_temp_new.SetValue(new_item, fieldInfo_temp_.GetValue(item));
+                               var fieldInfo_temp = typeof(ConstDefine.ITEM_DATA_TXT).GetField(info_temp.Name, BindingFlags.Public | BindingFlags.Instance);
+                                info_temp_new.SetValue(new_item, fieldInfo_temp.GetValue(item));
                             }
                             ItemsTxt.Add(new_item);
                         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using Console = System.Console;
 
 namespace MessageCenterUI.Model
 {
@@ -86,10 +85,10 @@ namespace MessageCenterUI.Model
                             {
                                 var info_temp_new = typeof(DataItemType1).GetProperty(info_temp.Name,
                                     BindingFlags.Public | BindingFlags.Instance);
-                                var fieldInfo_temp_ =
+                                var fieldInfo_temp =
                                     typeof(ConstDefine.ITEM_DATA).GetField(info_temp.Name,
                                         BindingFlags.Public | BindingFlags.Instance);
-                                info_temp_new.SetValue(new_item, fieldInfo_temp_.GetValue(item));
+                                info_temp_new.SetValue(new_item, fieldInfo_temp.GetValue(item));
                             }
                             Items.Add(new_item);
                         }

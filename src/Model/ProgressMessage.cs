@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using Console = System.Console;
 
 namespace MessageCenterUI.Model
 {

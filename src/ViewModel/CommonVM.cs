@@ -142,7 +142,7 @@ namespace MessageCenterUI.ViewModel
                     {
                         // Only the exact string "1" means true; any other value, including the
                         // default empty string, sends false.
-                        CommonTools.SendUIStatusChange(para == "1" ? true : false);
+                        CommonTools.SendUIStatusChange(para == "1");
                     }
                     break;
                 case WND_UI_REPLY_EVENT.WND_UI_REPLY_EVENT_WND_HIDE:

@@ -27,21 +27,21 @@ namespace MessageCenterUI.Common.UIConverter
             int buttom = 0;
             try
             {
-                int index = src.IndexOf("source='");
-                int index2 = src.IndexOf("dest='");
-                if (index != -1 && index2 != -1)
+                int source_index = src.IndexOf("source='");
+                int dest_index = src.IndexOf("dest='");
+                if (source_index != -1 && dest_index != -1)
                 {
                     // 8 and 6 are the lengths of "source='" and "dest='"; the value runs up to the
                     // next quote.
-                    int source_length = src.Substring(index + 8).IndexOf('\'');
-                    string[] source_array = src.Substring(index + 8, source_length).Split(',');
+                    int source_length = src.Substring(source_index + 8).IndexOf('\'');
+                    string[] source_array = src.Substring(source_index + 8, source_length).Split(',');
                     float left_source = int.Parse(source_array[0].Trim());
                     float top_source = int.Parse(source_array[1].Trim());
                     float right_source = int.Parse(source_array[2].Trim());
                     float buttom_source = int.Parse(source_array[3].Trim());
 
-                    int dest_length = src.Substring(index2 + 6).IndexOf('\'');
-                    string[] dest_array = src.Substring(index2 + 6, dest_length).Split(',');
+                    int dest_length = src.Substring(dest_index + 6).IndexOf('\'');
+                    string[] dest_array = src.Substring(dest_index + 6, dest_length).Split(',');
                     float left_dest = int.Parse(dest_array[0].Trim());
                     float top_dest = int.Parse(dest_array[1].Trim());
                     float right_dest = int.Parse(dest_array[2].Trim());
