@@ -31,7 +31,7 @@ namespace MessageCenterUI.View.Controls
         {
             foreach (TipsClipboard item in ui_items.Values)
             {
-                ((ITipsBase)item).EffectAnimationTag = status;
+                item.EffectAnimationTag = status;
             }
         }
 

@@ -35,7 +35,7 @@ namespace MessageCenterUI.View.Controls
         {
             foreach (TipsDoc current in ui_items.Values)
             {
-                ((ITipsBase)current).EffectAnimationTag = status;
+                current.EffectAnimationTag = status;
             }
         }
 
@@ -90,18 +90,18 @@ namespace MessageCenterUI.View.Controls
             long nowZeroTimestampWithSec = DateTimeTools.GetNowZeroTimestampWithSec();
             if (nowZeroTimestampWithSec - time <= 0L)
             {
-                int index = SortItemByTime(stackpanelTodayContent, time);
-                tips.InsertIntoParent(stackpanelTodayContent, context, false, index);
+                int today_index = SortItemByTime(stackpanelTodayContent, time);
+                tips.InsertIntoParent(stackpanelTodayContent, context, false, today_index);
                 return;
             }
             if (nowZeroTimestampWithSec - time > 0L && nowZeroTimestampWithSec - time <= DateTimeTools.TOTAL_SECOND_PER_DAY)
             {
-                int index2 = SortItemByTime(stackpanelYestodayContent, time);
-                tips.InsertIntoParent(stackpanelYestodayContent, context, false, index2);
+                int yesterday_index = SortItemByTime(stackpanelYestodayContent, time);
+                tips.InsertIntoParent(stackpanelYestodayContent, context, false, yesterday_index);
                 return;
             }
-            int index3 = SortItemByTime(stackpanelWeekContent, time);
-            tips.InsertIntoParent(stackpanelWeekContent, context, false, index3);
+            int week_index = SortItemByTime(stackpanelWeekContent, time);
+            tips.InsertIntoParent(stackpanelWeekContent, context, false, week_index);
         }
 
         /// <summary>

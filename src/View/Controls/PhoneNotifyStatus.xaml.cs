@@ -41,21 +41,21 @@ namespace MessageCenterUI.View.Controls
      
 
         /// <summary>
-        /// Value 1 (named SYNC) shows gridLock, and value 2 (named LOCK) shows gridSync. The grids
-        /// swap against the constant names, so go by the values when changing this.
+        /// Value 1 (phone locked) shows gridLock, 2 (multi-device sync closed) shows gridSync and
+        /// 3 (no messages) shows gridEmpty; any other value hides all three.
         /// </summary>
         private void PhoneNotifyStatusShowChanged(int phone_notify_status_show)
         {
-            int PHONE_NOTIFY_STATUS_SYNC = 1;
-            int PHONE_NOTIFY_STATUS_LOCK = 2;
+            int PHONE_NOTIFY_STATUS_LOCK = 1;
+            int PHONE_NOTIFY_STATUS_SYNC = 2;
             int PHONE_NOTIFY_STATUS_EMPTY = 3;
-            if (phone_notify_status_show == PHONE_NOTIFY_STATUS_SYNC)
+            if (phone_notify_status_show == PHONE_NOTIFY_STATUS_LOCK)
             {
                 gridLock.Visibility = Visibility.Visible;
                 gridSync.Visibility = Visibility.Collapsed;
                 gridEmpty.Visibility = Visibility.Collapsed;
             }
-            else if (phone_notify_status_show == PHONE_NOTIFY_STATUS_LOCK)
+            else if (phone_notify_status_show == PHONE_NOTIFY_STATUS_SYNC)
             {
                 gridLock.Visibility = Visibility.Collapsed;
                 gridSync.Visibility = Visibility.Visible;

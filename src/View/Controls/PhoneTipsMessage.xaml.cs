@@ -374,7 +374,7 @@ namespace MessageCenterUI.View.Controls
             showAnimation.KeyFrames.Add(new DiscreteObjectKeyFrame { Value = Visibility.Visible, KeyTime = new TimeSpan(0, 0, 0, 0) });
             DoubleAnimationUsingKeyFrames exposeAnimation = new DoubleAnimationUsingKeyFrames();
             exposeAnimation.KeyFrames.Add(new EasingDoubleKeyFrame { Value = 0, KeyTime = TimeSpan.FromSeconds(0) });
-            exposeAnimation.KeyFrames.Add(new EasingDoubleKeyFrame { Value = 1, KeyTime = TimeSpan.FromMilliseconds(300.0) });
+            exposeAnimation.KeyFrames.Add(new EasingDoubleKeyFrame { Value = 1, KeyTime = TimeSpan.FromMilliseconds(BK_EXPOSE_ANIMATION_TIME) });
             Storyboard BKExposeAction = new Storyboard();
             BKExposeAction.Children.Add(showAnimation);
             BKExposeAction.Children.Add(exposeAnimation); 

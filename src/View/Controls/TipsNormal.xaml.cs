@@ -33,7 +33,7 @@ namespace MessageCenterUI.View.Controls
             if (fold_tag)
             {
                 btnFold.Fill = new ImageBrush(new BitmapImage(new Uri("pack://application:,,,/MessageCenterUI;component/Resource/Image/btn_unfold.png")));
-                (((this.Resources["FoldAction"] as Storyboard).Children[0] as DoubleAnimationUsingKeyFrames).KeyFrames[0] as EasingDoubleKeyFrame).Value = 20.0;
+                (((this.Resources["FoldAction"] as Storyboard).Children[0] as DoubleAnimationUsingKeyFrames).KeyFrames[0] as EasingDoubleKeyFrame).Value = CONTENT_SINGLE_HEIGHT;
                 (this.Resources["FoldAction"] as Storyboard).Begin();
             }
             else
@@ -50,12 +50,12 @@ namespace MessageCenterUI.View.Controls
                         // Each type-1 row counts as 28 units, plus the panel's top margin. For
                         // example, a 40-unit text with 3 rows and an 8 top margin gives 40 + 8 +
                         // 84 = 132.
-                        action.Value += stackpanelItemType1.Margin.Top + stackpanelItemType1.Children.Count * 28;
+                        action.Value += stackpanelItemType1.Margin.Top + stackpanelItemType1.Children.Count * ITEM_TYPE1_HEIGHT;
                     }
 
                     if (stackpanelItemType2.Children.Count > 0)
                     {
-                        action.Value += stackpanelItemType2.Margin.Top + stackpanelItemType2.Children.Count * 28;
+                        action.Value += stackpanelItemType2.Margin.Top + stackpanelItemType2.Children.Count * ITEM_TYPE2_HEIGHT;
                     }
                     (this.Resources["FoldAction"] as Storyboard).Begin();
                 }
@@ -266,12 +266,12 @@ namespace MessageCenterUI.View.Controls
 
             if(data_context.ContentShowhtml)
             {
-                UICommonTools.SetHTMLLanguage(txtContent, (data_context as Model.NormalMessage).ContentTxt, HypeLinkClickEvent, txtContent.Width, out formatted_content_text);
+                UICommonTools.SetHTMLLanguage(txtContent, data_context.ContentTxt, HypeLinkClickEvent, txtContent.Width, out formatted_content_text);
             }
             else
             {
-                txtContent.Text = (data_context as Model.NormalMessage).ContentTxt;
-                formatted_content_text = UICommonTools.GetNormalStringSize((data_context as Model.NormalMessage).ContentTxt, txtContent, txtContent.Width);
+                txtContent.Text = data_context.ContentTxt;
+                formatted_content_text = UICommonTools.GetNormalStringSize(data_context.ContentTxt, txtContent, txtContent.Width);
             }
             #endregion
 

@@ -91,7 +91,7 @@ namespace MessageCenterUI.View.SimpleControls
                     arcSegment.Point = new Point(x, y);
                     // Below 50% the arc from the top back to the end point is the long way round,
                     // so the large-arc flag is set; 25% leaves a three-quarter pie shaded.
-                    arcSegment.IsLargeArc = percentage < LARGE_ARC_LIMIT ? true : false;
+                    arcSegment.IsLargeArc = percentage < LARGE_ARC_LIMIT;
 
                 }
             }

@@ -94,14 +94,14 @@ namespace MessageCenterUI.View.SimpleControls
         private void Timer_loading_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             // 循环：1.png ~ 30.png
-            Action<int> im = (int index) => 
+            Action<int> show_loading_frame = (int index) => 
             {
                 // The timer fires on a pool thread, so the brush is built inside the lambda run on
                 // the UI thread through the dispatcher.
                 pathLoading.Fill = new ImageBrush(new BitmapImage(new Uri("pack://application:,,,/MessageCenterUI;component/Resource/Image/loading/loading_" + index + ".png")));
             };
             // x.BeginInvoke 异步开启函数
-            this.Dispatcher.BeginInvoke(im, loading_index);
+            this.Dispatcher.BeginInvoke(show_loading_frame, loading_index);
             // Frames run from 1 to 30 and then wrap back to 1.
             loading_index += 1;
             if(loading_index > 30)
@@ -136,8 +136,7 @@ namespace MessageCenterUI.View.SimpleControls
                     // The single show storyboard is shared, so its target height is rewritten
                     // before each Begin.
                     DoubleAnimationUsingKeyFrames daukf1 = (this.Resources["NotifyShow"] as Storyboard).Children[0] as DoubleAnimationUsingKeyFrames;
-                    double h1 = REFRESH_CONTENT_HEIGHT;
-                    (daukf1.KeyFrames[0] as EasingDoubleKeyFrame).Value = h1;
+                    (daukf1.KeyFrames[0] as EasingDoubleKeyFrame).Value = REFRESH_CONTENT_HEIGHT;
                     (this.Resources["NotifyShow"] as Storyboard).Begin();
                     break;
                 case DOC_SYNC_STATUS.DOC_SYNC_STATUS_FAIL:// 转换失败，会显示重试
@@ -146,15 +145,14 @@ namespace MessageCenterUI.View.SimpleControls
                     DoubleAnimationUsingKeyFrames daukf2 = (this.Resources["NotifyShow"] as Storyboard).Children[0] as DoubleAnimationUsingKeyFrames;
                     // The retry height follows the wrapped failure text: 28 + text height + 6 + 28
                     // + 6 + 16, so a 20-high line gives 104.
-                    double h2 = RETRY_TOP_HEIGHT + UICommonTools.GetNormalStringSize(this.txtSyncFail.Text, this.txtSyncFail, this.txtSyncFail.Width).Height + RETRY_TXT_PADDING + RETRY_BUTTON_HEIGHT + RETRY_BOTTOM_HEIGHT + RETRY_PADDING_HEIGHT;
-                    (daukf2.KeyFrames[0] as EasingDoubleKeyFrame).Value = h2;
+                    double retry_height = RETRY_TOP_HEIGHT + UICommonTools.GetNormalStringSize(this.txtSyncFail.Text, this.txtSyncFail, this.txtSyncFail.Width).Height + RETRY_TXT_PADDING + RETRY_BUTTON_HEIGHT + RETRY_BOTTOM_HEIGHT + RETRY_PADDING_HEIGHT;
+                    (daukf2.KeyFrames[0] as EasingDoubleKeyFrame).Value = retry_height;
                     (this.Resources["NotifyShow"] as Storyboard).Begin();
                     break;
                 case DOC_SYNC_STATUS.DOC_SYNC_STATUS_LOADING:// 动画中
                     gridLoading.Visibility = Visibility.Visible;
                     DoubleAnimationUsingKeyFrames daukf3 = (this.Resources["NotifyShow"] as Storyboard).Children[0] as DoubleAnimationUsingKeyFrames;
-                    double h3 = LOADING_CONTENT_HEIGHT;
-                    (daukf3.KeyFrames[0] as EasingDoubleKeyFrame).Value = h3;
+                    (daukf3.KeyFrames[0] as EasingDoubleKeyFrame).Value = LOADING_CONTENT_HEIGHT;
                     (this.Resources["NotifyShow"] as Storyboard).Begin();
                     // The timer is only started here and stopped in HideBefore when leaving the
                     // loading status.
@@ -164,8 +162,7 @@ namespace MessageCenterUI.View.SimpleControls
                     gridRefresh.Visibility = Visibility.Visible;
                     gridRefresh.IsHitTestVisible = true;
                     DoubleAnimationUsingKeyFrames daukf4 = (this.Resources["NotifyShow"] as Storyboard).Children[0] as DoubleAnimationUsingKeyFrames;
-                    double h4 = REFRESH_CONTENT_HEIGHT;
-                    (daukf4.KeyFrames[0] as EasingDoubleKeyFrame).Value = h4;
+                    (daukf4.KeyFrames[0] as EasingDoubleKeyFrame).Value = REFRESH_CONTENT_HEIGHT;
                     (this.Resources["NotifyShow"] as Storyboard).Begin();
                     break;
                 case DOC_SYNC_STATUS.DOC_SYNC_STATUS_NONE:// 隐藏

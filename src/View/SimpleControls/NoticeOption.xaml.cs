@@ -52,18 +52,12 @@ namespace MessageCenterUI.View.SimpleControls
         public delegate void OptSelectedEventHandler(object sender);
         public event OptSelectedEventHandler OptSelectedEvent;
         #endregion
-        /// <summary>
-        /// This field is static, so it holds the text block of the most recently constructed
-        /// NoticeOption.
-        /// </summary>
-        private static TextBlock btk;
         public NoticeOption()
         {
             InitializeComponent();
             // FontColor still has its default here, the deselected grey (90, 90, 90), so an
             // unselected tile shows its caption from the start.
             txtContent.Foreground = new SolidColorBrush(FontColor);
-            btk = txtContent;
         }
         #region property read and write
         public bool HasNewMessage
@@ -248,15 +242,15 @@ namespace MessageCenterUI.View.SimpleControls
             txtBorder.HorizontalAlignment = horizontalAlignment;
             int heightValue = 10;//在txtBorder(文字显示处)的margin中给了一个个从上而下10的距离
             int bottomValue = 4;
+            int rightValue = 2;
             int leftValue = 2;
-            int threeidesValue = 2;
             if (txtBorder.HorizontalAlignment == HorizontalAlignment.Right)
             {
-                txtBorder.Margin = new Thickness(0, heightValue, leftValue, bottomValue);
+                txtBorder.Margin = new Thickness(0, heightValue, rightValue, bottomValue);
             }
             else if (txtBorder.HorizontalAlignment == HorizontalAlignment.Left)
             {
-                txtBorder.Margin = new Thickness(threeidesValue, heightValue, 0, bottomValue);
+                txtBorder.Margin = new Thickness(leftValue, heightValue, 0, bottomValue);
             }
         }
         #endregion 

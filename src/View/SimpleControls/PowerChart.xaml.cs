@@ -33,10 +33,9 @@ namespace MessageCenterUI.View.SimpleControls
 
         public void DrawLine()
         {
-            ConstDefine.ChartInfo tmp_chart_info = new ConstDefine.ChartInfo();
             // ChartInfo is copied by value here (it is a ConstDefine struct), so the scaled copy
             // leaves chart_info in logical pixels.
-            tmp_chart_info = chart_info;
+            ConstDefine.ChartInfo tmp_chart_info = chart_info;
 
             // The native image is built in device pixels. At 150% scaling a 324 x 110 chart
             // becomes 486 x 165, with a 12 interval becoming 18.
@@ -46,10 +45,10 @@ namespace MessageCenterUI.View.SimpleControls
             tmp_chart_info.IntervalY = (int)Math.Round(tmp_chart_info.IntervalY * scale);
 
 
-            int l = 0;
-            int t = 0;
+            int show_x = 0;
+            int show_y = 0;
             // Passing no points and a count of 0 draws only the empty chart background.
-            IntPtr bitmap = CommonTools.GetPowerChartImage(null, 0, tmp_chart_info, ref l, ref t);
+            IntPtr bitmap = CommonTools.GetPowerChartImage(null, 0, tmp_chart_info, ref show_x, ref show_y);
 
             if (bitmap != IntPtr.Zero)
             {
@@ -112,8 +111,7 @@ namespace MessageCenterUI.View.SimpleControls
             }
 
 
-            ConstDefine.ChartInfo tmp_chart_info = new ConstDefine.ChartInfo();
-            tmp_chart_info = chart_info;
+            ConstDefine.ChartInfo tmp_chart_info = chart_info;
 
             tmp_chart_info.Width = (int)Math.Round(tmp_chart_info.Width * scale);
             tmp_chart_info.Height = (int)Math.Round(tmp_chart_info.Height * scale);
@@ -121,11 +119,11 @@ namespace MessageCenterUI.View.SimpleControls
             tmp_chart_info.IntervalY = (int)Math.Round(tmp_chart_info.IntervalY * scale);
 
 
-            int l = 0;
-            int t = 0;
-            // l and t come back holding the device-pixel position of the last point, which places
+            int show_x = 0;
+            int show_y = 0;
+            // show_x and show_y come back holding the device-pixel position of the last point, which places
             // the value label.
-            IntPtr bitmap = CommonTools.GetPowerChartImage(cur_ary, chart_items.Count, tmp_chart_info,ref l,ref t);
+            IntPtr bitmap = CommonTools.GetPowerChartImage(cur_ary, chart_items.Count, tmp_chart_info,ref show_x,ref show_y);
 
             if (bitmap != IntPtr.Zero)
             {
@@ -144,8 +142,8 @@ namespace MessageCenterUI.View.SimpleControls
 
             // l and t are divided by scale to return to layout units. The label then sits 5 right
             // of and 5 above the last point.
-            double margin_left = Math.Round(l / scale) + 5;
-            double margin_top = Math.Round(t / scale) - txt_size.Height - 5;
+            double margin_left = Math.Round(show_x / scale) + 5;
+            double margin_top = Math.Round(show_y / scale) - txt_size.Height - 5;
 
             // These bounds keep the label inside the control: 14 from the right edge, and at least
             // 5 from the top and from the bottom.
