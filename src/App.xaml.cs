@@ -86,46 +86,46 @@ namespace MessageCenterUI
                 }
             }
 
-            if (e.Args.Length > 0)
+            if (e.Args.Length > MAIN_UI_OPEN_TYPE_INDEX)
             {
-                LogTools.LOGGER_DEBUG("e.Args[0] is " + e.Args[0].ToString());
+                LogTools.LOGGER_DEBUG("e.Args[0] is " + e.Args[MAIN_UI_OPEN_TYPE_INDEX]);
                 // Only "/r" or "/n" (any case) set the flag. Any other first argument leaves it
                 // false, so the window closes on its timer.
-                if (e.Args[0].ToLower() == "/r")
+                if (e.Args[MAIN_UI_OPEN_TYPE_INDEX].ToLower() == "/r")
                 {
                     wnd_show_tag = true;
                 }
-                else if (e.Args[0].ToLower() == "/n")
+                else if (e.Args[MAIN_UI_OPEN_TYPE_INDEX].ToLower() == "/n")
                 {
                     wnd_show_tag = false;
                 }
             }
-            if (e.Args.Length > 1)
+            if (e.Args.Length > MAIN_UI_MULTILANGUAGE_INDEX)
             {
-                LogTools.LOGGER_DEBUG("e.Args[1] is " + e.Args[1].ToString());
-                SetLanguage(e.Args[1]);
+                LogTools.LOGGER_DEBUG("e.Args[1] is " + e.Args[MAIN_UI_MULTILANGUAGE_INDEX]);
+                SetLanguage(e.Args[MAIN_UI_MULTILANGUAGE_INDEX]);
             }
-            if (e.Args.Length > 2)
+            if (e.Args.Length > MAIN_UI_POWER_SUPPORT_INDEX)
             {
-                LogTools.LOGGER_DEBUG("e.Args[2] is " + e.Args[2].ToString());
+                LogTools.LOGGER_DEBUG("e.Args[2] is " + e.Args[MAIN_UI_POWER_SUPPORT_INDEX]);
                 // Only the exact string "1" enables a tool. "0", "true" or any other value turns
                 // it off.
-                is_support_power = e.Args[2] == "1" ? true : false;
+                is_support_power = e.Args[MAIN_UI_POWER_SUPPORT_INDEX] == "1";
             }
-            if (e.Args.Length > 3)
+            if (e.Args.Length > MAIN_UI_PHONE_SUPPORT_INDEX)
             {
-                LogTools.LOGGER_DEBUG("e.Args[3] is " + e.Args[3].ToString());
-                is_support_phone = e.Args[3] == "1" ? true : false;
+                LogTools.LOGGER_DEBUG("e.Args[3] is " + e.Args[MAIN_UI_PHONE_SUPPORT_INDEX]);
+                is_support_phone = e.Args[MAIN_UI_PHONE_SUPPORT_INDEX] == "1";
             }
-            if (e.Args.Length > 4)
+            if (e.Args.Length > MAIN_UI_RECORD_SUPPORT_INDEX)
             {
-                LogTools.LOGGER_DEBUG("e.Args[4] is " + e.Args[4].ToString());
-                is_support_record = e.Args[4] == "1" ? true : false;
+                LogTools.LOGGER_DEBUG("e.Args[4] is " + e.Args[MAIN_UI_RECORD_SUPPORT_INDEX]);
+                is_support_record = e.Args[MAIN_UI_RECORD_SUPPORT_INDEX] == "1";
             }
-            if (e.Args.Length > 5)
+            if (e.Args.Length > MAIN_UI_LANGUAGE_RTL_INDEX)
             {
-                LogTools.LOGGER_DEBUG("e.Args[5] is " + e.Args[5].ToString());
-                wnd_rtl_tag = e.Args[5] == "1" ? true : false;
+                LogTools.LOGGER_DEBUG("e.Args[5] is " + e.Args[MAIN_UI_LANGUAGE_RTL_INDEX]);
+                wnd_rtl_tag = e.Args[MAIN_UI_LANGUAGE_RTL_INDEX] == "1";
             }
 
             MainWindow main_wnd = new MainWindow();

@@ -1117,8 +1117,8 @@ namespace MessageCenterUI
                                 // An MsgAppLock value of 1 empties the app's group before the new
                                 // message is added, so only the newest message is left for that
                                 // app.
-                                int tag = 1;
-                                if (phoneMessage.MsgAppLock == tag)
+                                int msg_app_lock = 1;
+                                if (phoneMessage.MsgAppLock == msg_app_lock)
                                 {
                                     appMessage.MessagesAll.Clear();
                                 }
@@ -1467,7 +1467,7 @@ namespace MessageCenterUI
         /// <param name="tooltips">提示语</param>
         private void ShowTooltips(UIElement element, string tooltips)
         {
-            this.txtTooltips.Text = tooltips as String;
+            this.txtTooltips.Text = tooltips;
             // Updates layout so the popup is placed using the new text's size rather than the
             // previous one.
             this.UpdateLayout();
