@@ -197,7 +197,7 @@ namespace MessageCenterUI
 
             CommonVM.GetInstance().OnRecvNotifyAbilityEvent += MainWindow_OnRecvNotifyAbilityEvent;
             CommonVM.GetInstance().OnRecvMultiDeviceSyncEvent += MainWindow_OnRecvMultiDeviceSyncEvent;
-            CommonVM.GetInstance().OnRecvPhoneClickEnableEvent += this.MainWindow_OnRecvPhoneClickEnableEven;
+            CommonVM.GetInstance().OnRecvPhoneClickEnableEvent += this.MainWindow_OnRecvPhoneClickEnableEvent;
             CommonVM.GetInstance().OnRecvPhoneLockedEvent += this.MainWindow_OnRecvPhoneLockedEvent;
 
             MessageVM.GetInstance().RemoveAppnameMessageEvent += this.MessageVM_RemoveAppnameMessageEvent;
@@ -743,7 +743,7 @@ namespace MessageCenterUI
             };
             this.Dispatcher.BeginInvoke(set_tools_tips_status, notify_ability);
         }
-        private void MainWindow_OnRecvPhoneClickEnableEven(PhoneClickEnableMessage phoneClickEnable)
+        private void MainWindow_OnRecvPhoneClickEnableEvent(PhoneClickEnableMessage phoneClickEnable)
         {
             Action<PhoneClickEnableMessage> set_tools_tips_status = (PhoneClickEnableMessage message) =>
             {

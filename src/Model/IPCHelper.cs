@@ -263,13 +263,13 @@ namespace MessageCenterUI.Model
         public event OnRecvNotifyAbilityEventHandler OnRecvNotifyAbilityEvent = null;
 
         public delegate void OnRecvMultiDeviceSyncEventHandler(MultiDeviceSyncMessage multi_device_sync);
-        public event OnRecvMultiDeviceSyncEventHandler OnRecMultiDeviceSyncEvent = null;
+        public event OnRecvMultiDeviceSyncEventHandler OnRecvMultiDeviceSyncEvent = null;
 
         public delegate void OnRecvPhoneClickEnableEventHandler(PhoneClickEnableMessage phone_click_enable);
-        public event OnRecvPhoneClickEnableEventHandler OnRecPhoneClickEnableEvent = null;
+        public event OnRecvPhoneClickEnableEventHandler OnRecvPhoneClickEnableEvent = null;
 
         public delegate void OnRecvPhoneLockedEventHandler(PhoneLockedMessage phone_locked);
-        public event OnRecvPhoneLockedEventHandler OnRecPhoneLockedEvent = null;
+        public event OnRecvPhoneLockedEventHandler OnRecvPhoneLockedEvent = null;
 
         /// <summary>
         /// Single shared instance, created on first request. The constructor is private so all
@@ -701,23 +701,23 @@ namespace MessageCenterUI.Model
 
             MultiDeviceSyncMessage multi_status_message = new MultiDeviceSyncMessage();
             multi_status_message.MultiDeviceSync =message.MultiDeviceSync;
-            if (OnRecMultiDeviceSyncEvent != null)
+            if (OnRecvMultiDeviceSyncEvent != null)
             {
-                OnRecMultiDeviceSyncEvent(multi_status_message);
+                OnRecvMultiDeviceSyncEvent(multi_status_message);
             }
 
             PhoneClickEnableMessage phone_click_enable = new PhoneClickEnableMessage();
             phone_click_enable.PhoneClickEnable = message.PhoneClickEnable;
-            if (OnRecPhoneClickEnableEvent != null)
+            if (OnRecvPhoneClickEnableEvent != null)
             {
-                OnRecPhoneClickEnableEvent(phone_click_enable);
+                OnRecvPhoneClickEnableEvent(phone_click_enable);
             }
 
             PhoneLockedMessage locked_status = new PhoneLockedMessage();
             locked_status.PhoneLocked = (ConstDefine.PHONE_LOCKED_STATUS)message.PhoneLocked;
-            if (OnRecPhoneLockedEvent != null)
+            if (OnRecvPhoneLockedEvent != null)
             {
-                OnRecPhoneLockedEvent(locked_status);
+                OnRecvPhoneLockedEvent(locked_status);
             }
 
             RecordStatusMessage record_status_message = new RecordStatusMessage();
@@ -798,9 +798,9 @@ namespace MessageCenterUI.Model
         {
             MultiDeviceSyncMessage multi_device_sync_info = new MultiDeviceSyncMessage();
             multi_device_sync_info.CopyFromMultiDeviceSyncMessage_IPC(message);
-            if (OnRecMultiDeviceSyncEvent != null)
+            if (OnRecvMultiDeviceSyncEvent != null)
             {
-                OnRecMultiDeviceSyncEvent(multi_device_sync_info);
+                OnRecvMultiDeviceSyncEvent(multi_device_sync_info);
             }
         }
         /// <summary>
@@ -811,9 +811,9 @@ namespace MessageCenterUI.Model
         {
             PhoneClickEnableMessage phone_click_enable = new PhoneClickEnableMessage();
             phone_click_enable.CopyFromPhoneCLickEnable_IPC(message);
-            if (OnRecPhoneClickEnableEvent != null)
+            if (OnRecvPhoneClickEnableEvent != null)
             {
-                OnRecPhoneClickEnableEvent(phone_click_enable);
+                OnRecvPhoneClickEnableEvent(phone_click_enable);
             }
 
         }
@@ -826,9 +826,9 @@ namespace MessageCenterUI.Model
         {
             PhoneLockedMessage phone_locked = new PhoneLockedMessage();
             phone_locked.CopyFromPhoneLockedMessage_IPC(message);
-            if (OnRecPhoneLockedEvent != null)
+            if (OnRecvPhoneLockedEvent != null)
             {
-                OnRecPhoneLockedEvent(phone_locked);
+                OnRecvPhoneLockedEvent(phone_locked);
             }
 
         }

@@ -124,9 +124,9 @@ namespace MessageCenterUI.ViewModel
             IPCHelper.GetInstance().OnRecvUILayoutStatusEvent += CommonVM_OnRecvUILayoutStatusEvent;
             IPCHelper.GetInstance().OnRecvPerformanceStatusEvent += CommonVM_OnRecvPerformanceStatusEvent;
             IPCHelper.GetInstance().OnRecvNotifyAbilityEvent += CommonVM_OnRecvNotifyAbilityEvent;
-            IPCHelper.GetInstance().OnRecMultiDeviceSyncEvent += CommonVM_OnRecvMultiDeviceSyncEvent;
-            IPCHelper.GetInstance().OnRecPhoneClickEnableEvent += CommonVM_OnRecvPhoneClickEnableEvent;
-            IPCHelper.GetInstance().OnRecPhoneLockedEvent += CommonVM_OnRecvPhoneLockedEvent;
+            IPCHelper.GetInstance().OnRecvMultiDeviceSyncEvent += CommonVM_OnRecvMultiDeviceSyncEvent;
+            IPCHelper.GetInstance().OnRecvPhoneClickEnableEvent += CommonVM_OnRecvPhoneClickEnableEvent;
+            IPCHelper.GetInstance().OnRecvPhoneLockedEvent += CommonVM_OnRecvPhoneLockedEvent;
         }
 
         /// <summary>
