@@ -1103,7 +1103,7 @@ namespace MessageCenterUI
                     }
 
                     #region appname专属使用
-                    // Only phone messages in Exclusive show mode go into the per-app groups that
+                    // Only phone messages in create show mode go into the per-app groups that
                     // feed the phone list.
                     if (message.Type == ConstDefine.TIPS_TYPE.TIPS_TYPE_PHONE && message.ShowMode == ConstDefine.SHOW_MODE.SHOW_MODE_CREATE)
                     {
